@@ -423,26 +423,35 @@ namespace Quest.JobManagement.UI.Console
             // 
             this.createNewJobToolStripMenuItem.Id = 1;
             this.createNewJobToolStripMenuItem.Name = "createNewJobToolStripMenuItem";
+            resources.ApplyResources(this.createNewJobToolStripMenuItem, "createNewJobToolStripMenuItem");
             // 
             // editScheduleToolStripMenuItem
             // 
             this.editScheduleToolStripMenuItem.Id = 2;
             this.editScheduleToolStripMenuItem.Name = "editScheduleToolStripMenuItem";
+            resources.ApplyResources(this.editScheduleToolStripMenuItem, "editScheduleToolStripMenuItem");
+            this.editScheduleToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.editScheduleToolStripMenuItem_Click);
             // 
             // deleteScheduleToolStripMenuItem
             // 
             this.deleteScheduleToolStripMenuItem.Id = 3;
             this.deleteScheduleToolStripMenuItem.Name = "deleteScheduleToolStripMenuItem";
+            resources.ApplyResources(this.deleteScheduleToolStripMenuItem, "deleteScheduleToolStripMenuItem");
+            this.deleteScheduleToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.deleteScheduleToolStripMenuItem_Click);
             // 
             // editJobToolStripMenuItem
             // 
             this.editJobToolStripMenuItem.Id = 4;
             this.editJobToolStripMenuItem.Name = "editJobToolStripMenuItem";
+            resources.ApplyResources(this.editJobToolStripMenuItem, "editJobToolStripMenuItem");
+            this.editJobToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.editJobToolStripMenuItem_Click);
             // 
             // deleteJobToolStripMenuItem
             // 
             this.deleteJobToolStripMenuItem.Id = 5;
             this.deleteJobToolStripMenuItem.Name = "deleteJobToolStripMenuItem";
+            resources.ApplyResources(this.deleteJobToolStripMenuItem, "deleteJobToolStripMenuItem");
+            this.deleteJobToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.smiDelete_Click);
             // 
             // toolStripSeparator1
             // 
@@ -453,11 +462,15 @@ namespace Quest.JobManagement.UI.Console
             // 
             this.startJobToolStripMenuItem.Id = 7;
             this.startJobToolStripMenuItem.Name = "startJobToolStripMenuItem";
+            resources.ApplyResources(this.startJobToolStripMenuItem, "startJobToolStripMenuItem");
+            this.startJobToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.startJobToolStripMenuItem_Click);
             // 
             // stopJobToolStripMenuItem
             // 
             this.stopJobToolStripMenuItem.Id = 8;
             this.stopJobToolStripMenuItem.Name = "stopJobToolStripMenuItem";
+            resources.ApplyResources(this.stopJobToolStripMenuItem, "stopJobToolStripMenuItem");
+            this.stopJobToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.stopJobToolStripMenuItem_Click);
             // 
             // toolStripSeparator2
             // 
@@ -468,6 +481,8 @@ namespace Quest.JobManagement.UI.Console
             // 
             this.goToTodayToolStripMenuItem.Id = 10;
             this.goToTodayToolStripMenuItem.Name = "goToTodayToolStripMenuItem";
+            resources.ApplyResources(this.goToTodayToolStripMenuItem, "goToTodayToolStripMenuItem");
+            this.goToTodayToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.goToTodayToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
@@ -478,16 +493,22 @@ namespace Quest.JobManagement.UI.Console
             // 
             this.zoomInToolStripMenuItem.Id = 12;
             this.zoomInToolStripMenuItem.Name = "zoomInToolStripMenuItem";
+            resources.ApplyResources(this.zoomInToolStripMenuItem, "zoomInToolStripMenuItem");
+            this.zoomInToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.smiZoomIn_Click);
             // 
             // zoomOutToolStripMenuItem
             // 
             this.zoomOutToolStripMenuItem.Id = 13;
             this.zoomOutToolStripMenuItem.Name = "zoomOutToolStripMenuItem";
+            resources.ApplyResources(this.zoomOutToolStripMenuItem, "zoomOutToolStripMenuItem");
+            this.zoomOutToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.smiZoomOut_Click);
             // 
             // zoomToFullDayToolStripMenuItem
             // 
             this.zoomToFullDayToolStripMenuItem.Id = 14;
             this.zoomToFullDayToolStripMenuItem.Name = "zoomToFullDayToolStripMenuItem";
+            resources.ApplyResources(this.zoomToFullDayToolStripMenuItem, "zoomToFullDayToolStripMenuItem");
+            this.zoomToFullDayToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.smiZoomFull_Click);
             // 
             // toolStripSeparator4
             // 
@@ -498,11 +519,15 @@ namespace Quest.JobManagement.UI.Console
             // 
             this.pageUpToolStripMenuItem.Id = 16;
             this.pageUpToolStripMenuItem.Name = "pageUpToolStripMenuItem";
+            resources.ApplyResources(this.pageUpToolStripMenuItem, "pageUpToolStripMenuItem");
+            this.pageUpToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.smiMoveUp_Click);
             // 
             // pageDownToolStripMenuItem
             // 
             this.pageDownToolStripMenuItem.Id = 17;
             this.pageDownToolStripMenuItem.Name = "pageDownToolStripMenuItem";
+            resources.ApplyResources(this.pageDownToolStripMenuItem, "pageDownToolStripMenuItem");
+            this.pageDownToolStripMenuItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.smiMoveDown_Click);
             // 
             // schedulerStorage1
             // 
@@ -575,6 +600,7 @@ namespace Quest.JobManagement.UI.Console
             m_draggingTimer.Tick += new EventHandler(m_draggingTimer_Tick);
 
             m_ServiceApps = new ServiceAppCol();
+            contextMenuStrip1 = popupMenuDevX123;
 
 
             schedulerControl1.Start = DateTime.Now;
@@ -990,9 +1016,7 @@ namespace Quest.JobManagement.UI.Console
         }
 
         /// <summary>
-        /// The average-duration line goes after the line that holds the last-occurrence text. iPos
-        /// + 1 points one character into the line break, so on a two-character break the text lands
-        /// between its two characters.
+        /// The average-duration line goes after the line that holds the last-occurrence text.
         /// </summary>
         private void SetDescription_NEW(Appointment app, TimeSpan duration)
         {
@@ -1004,7 +1028,7 @@ namespace Quest.JobManagement.UI.Console
                 if (iPos > 0)
                 {
                     string strDur = System.Environment.NewLine + Resources.Resource.strAvgDur + duration.ToString();
-                    app.Description = app.Description.Insert(iPos + 1, strDur);
+                    app.Description = app.Description.Insert(iPos, strDur);
                 }
             }
         }
@@ -2005,7 +2029,7 @@ namespace Quest.JobManagement.UI.Console
                 if (iPos > 0)
                 {
                     string strDur = System.Environment.NewLine + Resources.Resource.strAvgDur + acSerApp.AverageDuration.ToString();
-                    seriesAppointment.Description = seriesAppointment.Description.Insert(iPos + 1, strDur);
+                    seriesAppointment.Description = seriesAppointment.Description.Insert(iPos, strDur);
                 }
             }
 
@@ -2804,7 +2828,7 @@ namespace Quest.JobManagement.UI.Console
             bool isCancel = false;
             if (ShowCustomDialog != null)
             {
-                IJob job = MiscUtils.GetJobByAppointment(e.Appointment);
+                IJob job = getJobByAppointment(e.Appointment);
                 if (job != null)
                 {
                     isCancel = ShowCustomDialog(this, new JobEventArgs(job.Server.Name, job.Name, job.ID));
@@ -2856,7 +2880,7 @@ namespace Quest.JobManagement.UI.Console
                 }
 
                 //Stop Job
-                IJob job = MiscUtils.GetJobByAppointment(schedulerControl1.SelectedAppointments[0]);
+                IJob job = getJobByAppointment(schedulerControl1.SelectedAppointments[0]);
                 if (job != null)
                 {
                     // Stop is enabled only while the job is running, and Start only while it is
@@ -2918,7 +2942,7 @@ namespace Quest.JobManagement.UI.Console
             {
                 if (schedulerControl1.SelectedAppointments.Count != 0)
                 {
-                    IJob job = MiscUtils.GetJobByAppointment(schedulerControl1.SelectedAppointments[0]);
+                    IJob job = getJobByAppointment(schedulerControl1.SelectedAppointments[0]);
                     if (job != null)
                     {
                         IJobEventArgs arg =  new JobEventArgs(job.Server.Name, job.Name, job.ID);
@@ -3117,7 +3141,7 @@ namespace Quest.JobManagement.UI.Console
                 }
                 if (ShowCustomToolTip != null)
                 {
-                    IJob job = MiscUtils.GetJobByAppointment(app);
+                    IJob job = getJobByAppointment(app);
                     if (job != null)
                     {
                         ShowCustomToolTip(this, ref description, ref text, new JobEventArgs(job));

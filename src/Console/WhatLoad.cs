@@ -10,6 +10,7 @@ namespace Quest.JobManagement.UI.Console
     {
         None = 0,
         ListView = 1,
-        Sheduler = 2
+        Sheduler = 2,
+        Both = 3
     }
 }

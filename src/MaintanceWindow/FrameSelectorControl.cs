@@ -230,7 +230,7 @@ namespace Quest.JobManagement.UI.MaintanceWindow
                     if (hours > 24)
                     {
                     TimeFrame lastFrame = frames[frames.Count - 1];
-                    if (lastFrame.End.Day == 6 && lastFrame.End.Hour == 23)
+                    if (lastFrame.End.Day == 6 && lastFrame.End.Hour == 24)
                     {
                         // Ends with 24:00 hour
                         TimeFrame firstFrame = frames[0];
