@@ -167,6 +167,7 @@ namespace Quest.JobManagement.UI.Console.JMMenu
                     {
                         DeleteOldDefault();
                     }
+                    this.ToolStripItem.Font = new System.Drawing.Font(this.ToolStripItem.Font, value ? System.Drawing.FontStyle.Bold : System.Drawing.FontStyle.Regular);
                 }
             }
 
