@@ -43,7 +43,7 @@ namespace Quest.JobManagement.UI
         /// The settings file; a test may point it elsewhere and call Reload.
         /// </summary>
         internal static string FilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-            "Quest Software", "Job Manager", "Options.xml");
+            "Quest.JobManagement.UI", "Options.xml");
 
         private static readonly object s_lock = new object();
         private static Options s_instance;
