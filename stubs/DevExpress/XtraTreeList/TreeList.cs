@@ -52,13 +52,11 @@ namespace DevExpress.XtraTreeList
         public TreeList()
         {
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
-            NodesIterator = new TreeListNodesIterator(this);
         }
 
         public TreeListNodes Nodes { get { return m_nodes; } }
         public TreeListColumnCollection Columns { get { return m_columns; } }
         public TreeListOptionsBehavior OptionsBehavior { get { return m_optionsBehavior; } }
-        public TreeListNodesIterator NodesIterator { get; private set; }
 
         public event CalcNodeHeightEventHandler CalcNodeHeight;
 
@@ -237,7 +235,7 @@ namespace DevExpress.XtraTreeList.Nodes
 
 namespace DevExpress.XtraTreeList.Nodes.Operations
 {
-    /// <summary>Work done on each node by TreeListNodesIterator.DoOperation.</summary>
+    /// <summary>Work done on each node of a tree list.</summary>
     public abstract class TreeListOperation
     {
         public abstract void Execute(TreeListNode node);
@@ -245,31 +243,6 @@ namespace DevExpress.XtraTreeList.Nodes.Operations
         public virtual bool NeedsVisitChildren(TreeListNode node)
         {
             return true;
-        }
-    }
-
-    public class TreeListNodesIterator
-    {
-        private readonly TreeList m_treeList;
-
-        internal TreeListNodesIterator(TreeList treeList)
-        {
-            m_treeList = treeList;
-        }
-
-        /// <summary>Executes the operation on every node, top down, visiting children where it asks.</summary>
-        public void DoOperation(TreeListOperation operation)
-        {
-            DoOperation(m_treeList.Nodes, operation);
-        }
-
-        private static void DoOperation(TreeListNodes nodes, TreeListOperation operation)
-        {
-            foreach (TreeListNode node in nodes)
-            {
-                operation.Execute(node);
-                if (operation.NeedsVisitChildren(node)) DoOperation(node.Nodes, operation);
-            }
         }
     }
 }
