@@ -1670,7 +1670,10 @@ namespace Quest.JobManagement.UI.Console
                     dtTemp = dtTemp.AddMilliseconds(1d);
                     if (dtTemp <= app.End)
                     {
+                        // Setting Start keeps the duration, so the end is set again.
+                        DateTime dtEnd = app.End;
                         app.Start = dtTemp;
+                        app.End = dtEnd;
                     }
                 }
                 if (app.End >= End)
@@ -1996,7 +1999,7 @@ namespace Quest.JobManagement.UI.Console
             if (appToAdd.End > seriesAppointment.End && appToAdd.End <= End)
             {
                 DateTime dtStart = seriesAppointment.Start;
-                seriesAppointment.End = appToAdd.End.Add(appToAdd.Duration);
+                seriesAppointment.End = appToAdd.End;
                 seriesAppointment.Start = dtStart;
             }
 
@@ -2006,9 +2009,9 @@ namespace Quest.JobManagement.UI.Console
             if (acApp.JobExecute != null)
             {
                 acSerApp.AddDuration(acApp.JobExecute.Duration);
-                // For runs the series state starts undecided; it stays Checked while every run
-                // succeeded and turns Unchecked after any failure.
-                acSerApp.State = (acApp.JobExecute.Result && acSerApp.State == System.Windows.Forms.CheckState.Checked) || acSerApp.State == System.Windows.Forms.CheckState.Indeterminate
+                // For runs the series state starts undecided, with the series' own run; it stays
+                // Checked while every run succeeded and turns Unchecked after any failure.
+                acSerApp.State = acApp.JobExecute.Result && (acSerApp.State == System.Windows.Forms.CheckState.Checked || (acSerApp.State == System.Windows.Forms.CheckState.Indeterminate && acSerApp.JobExecute.Result))
                     ? System.Windows.Forms.CheckState.Checked : System.Windows.Forms.CheckState.Unchecked;
             }
             else
@@ -2992,7 +2995,7 @@ namespace Quest.JobManagement.UI.Console
         #region Menu events Click for iro iro Menu controls
         private void smiDelete_Click(object sender, EventArgs e)
         {
-            if (JobDeleting != null)
+            if (JobDeleting != null && schedulerControl1.SelectedAppointments.Count != 0)
             {
                 AppEventArgs args = new AppEventArgs();
                 args.App = schedulerControl1.SelectedAppointments[0];
@@ -3537,7 +3540,7 @@ namespace Quest.JobManagement.UI.Console
         private void startJobToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (schedulerControl1.SelectedAppointments.Count == 0 ||
-                JobChanging == null) return;
+                JobStarting == null) return;
             AppEventArgs args = new AppEventArgs();
             args.App = schedulerControl1.SelectedAppointments[0];
             JobStarting(this, args);
@@ -3546,7 +3549,7 @@ namespace Quest.JobManagement.UI.Console
         private void stopJobToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (schedulerControl1.SelectedAppointments.Count == 0 ||
-                JobChanging == null) return;
+                JobStopping == null) return;
             AppEventArgs args = new AppEventArgs();
             args.App = schedulerControl1.SelectedAppointments[0];
             JobStopping(this, args);

@@ -63,8 +63,8 @@ namespace Quest.JobManagement.UI.Console
 
             foreach (Appointment app in m_schedulerDetails.Appointments)
             {
-                // Only these two label ids are kept; all other appointments are skipped.
-                if(app.LabelId == 0 || app.LabelId == 6)
+                // Only this server's appointments with these two label ids are kept.
+                if((app.LabelId == 0 || app.LabelId == 6) && app.Location == m_Server.Name)
                     m_apps.Add(new JMAppointment(app));
             }
 
