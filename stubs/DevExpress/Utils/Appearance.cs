@@ -13,7 +13,6 @@ namespace DevExpress.Utils
         public bool UseBackColor { get; set; }
         public bool UseBorderColor { get; set; }
         public bool UseForeColor { get; set; }
-        public bool UseFont { get; set; }
     }
 
     /// <summary>Colours and font of a painted element.</summary>

@@ -171,7 +171,6 @@ namespace DevExpress.XtraTreeList.Columns
         /// <summary>The index of this column's value in the nodes' data.</summary>
         public int AbsoluteIndex { get; private set; }
         public string Caption { get; set; }
-        public string FieldName { get; set; }
         /// <summary>Position among the shown columns; -1 hides the column.</summary>
         public int VisibleIndex { get; set; }
         public int Width { get; set; }
