@@ -5,8 +5,8 @@ using DevExpress.XtraScheduler;
 namespace Quest.JobManagement.UI.Console
 {
     /// <summary>
-    /// Reloads a server's appointments into the shared scheduler details and keeps only those with
-    /// label 0 or 6.
+    /// Reloads a server's appointments into the shared scheduler details and keeps only that
+    /// server's with label 0 or 6.
     /// </summary>
     public class SchedulerHelper : ISchedulerHelper
     {
