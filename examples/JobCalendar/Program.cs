@@ -127,6 +127,7 @@ namespace JobCalendar
             MemServer test = new MemServer("SQL-TEST", TimeSpan.FromMinutes(90));
             MemJob check = test.AddJob("Check integrity", TimeSpan.FromMinutes(30), true);
             check.Description = "DBCC CHECKDB on all databases";
+            check.IsExecution = true;
             check.AddSchedule("Morning", today.AddDays(-30).AddHours(6), 0, new TimeSpan(23, 59, 0));
             test.AddRun(check, today.AddDays(-1).AddHours(6), TimeSpan.FromMinutes(28), false);
             test.AddRun(check, today.AddDays(-2).AddHours(6), TimeSpan.FromMinutes(31), true);

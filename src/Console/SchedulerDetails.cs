@@ -652,6 +652,8 @@ namespace Quest.JobManagement.UI.Console
         {
             m_addAppointmentWithZoom = Options.Instance.UseDoubleClick;
             m_addSeries = Options.Instance.IsUniteAppointments;
+            m_putAllDayAppointmentsToTheTopOfControl = Options.Instance.IsShowAllDayApp;
+            m_showServerTime = Options.Instance.ShowSQLTime;
         }
 
         void Options_OptionsChanged(object sender, EventArgs e)
@@ -2846,8 +2848,8 @@ namespace Quest.JobManagement.UI.Console
         }
 
         /// <summary>
-        /// Rebuilds the custom menu for each right-click. Job items show only with nothing
-        /// selected. Schedule items show only for a selected run, that is, one whose container has
+        /// Rebuilds the custom menu for each right-click. New Job shows only with nothing
+        /// selected, the other job items only with an appointment selected. Schedule items show only for a selected run, that is, one whose container has
         /// no schedule. Navigation items show only in the Day view. The scheduler's own menu is
         /// then emptied, so only popupMenuDevX123 appears.
         /// </summary>
@@ -2860,10 +2862,10 @@ namespace Quest.JobManagement.UI.Console
                 createNewJobToolStripMenuItem.Tag = new CreateJobContainer(this.schedulerControl1.SelectedResource, null);
             }
             createNewJobToolStripMenuItem.Visibility = (schedulerControl1.SelectedAppointments.Count == 0 ? DevExpress.XtraBars.BarItemVisibility.Always : DevExpress.XtraBars.BarItemVisibility.Never);
-            editJobToolStripMenuItem.Visibility = createNewJobToolStripMenuItem.Visibility;
-            deleteJobToolStripMenuItem.Visibility = createNewJobToolStripMenuItem.Visibility;
-            startJobToolStripMenuItem.Visibility = createNewJobToolStripMenuItem.Visibility;
-            stopJobToolStripMenuItem.Visibility = createNewJobToolStripMenuItem.Visibility;
+            editJobToolStripMenuItem.Visibility = (schedulerControl1.SelectedAppointments.Count > 0 ? DevExpress.XtraBars.BarItemVisibility.Always : DevExpress.XtraBars.BarItemVisibility.Never);
+            deleteJobToolStripMenuItem.Visibility = editJobToolStripMenuItem.Visibility;
+            startJobToolStripMenuItem.Visibility = editJobToolStripMenuItem.Visibility;
+            stopJobToolStripMenuItem.Visibility = editJobToolStripMenuItem.Visibility;
             stopJobToolStripMenuItem.Enabled = true;
             startJobToolStripMenuItem.Enabled = true;
             if (schedulerControl1.SelectedAppointments.Count == 0)
@@ -3582,11 +3584,14 @@ namespace Quest.JobManagement.UI.Console
         /// <summary>
         /// Matches dt against a weekly window: the day-of-week number (Sunday = 0) and hour must
         /// lie between the window's start and end Day and Hour, with both ends inclusive. A window
-        /// whose end day is before its start day never matches.
+        /// whose end day is before its start day goes over the week's end: it matches from its
+        /// start to the week's end and from the week's start to its end.
         /// </summary>
         private bool IsInTimeFrame(TimeFrame tf, DateTime dt)
         {
-            if (((int)dt.DayOfWeek > tf.Start.Day || ((int)dt.DayOfWeek == tf.Start.Day && dt.Hour >= tf.Start.Hour)) && ((int)dt.DayOfWeek < tf.End.Day || ((int)dt.DayOfWeek == tf.End.Day && dt.Hour <= tf.End.Hour)))
+            bool afterStart = (int)dt.DayOfWeek > tf.Start.Day || ((int)dt.DayOfWeek == tf.Start.Day && dt.Hour >= tf.Start.Hour);
+            bool beforeEnd = (int)dt.DayOfWeek < tf.End.Day || ((int)dt.DayOfWeek == tf.End.Day && dt.Hour <= tf.End.Hour);
+            if (tf.End.Day < tf.Start.Day ? afterStart || beforeEnd : afterStart && beforeEnd)
                 return true;
             return false;
         }

@@ -110,7 +110,9 @@ namespace Quest.JobManagement.UI.MaintanceWindow
                         days[timeFrame.End.Day].Hours[i] = true;
                     }
 
-                    for (int i = timeFrame.Start.Day + 1; i < timeFrame.End.Day; i++)
+                    // The days between go round the week, so a frame joined over the week's end
+                    // (end day before start day) marks Sunday after Saturday.
+                    for (int i = (timeFrame.Start.Day + 1) % 7; i != timeFrame.End.Day; i = (i + 1) % 7)
                     {
                         for (int j = 0; j < 24; j++)
                         {

@@ -36,20 +36,27 @@ namespace Quest.JobManagement.UI.Tests
             return new Point(r.X + 5, r.Bottom - 5);
         }
 
-        [Fact]
-        public void RightClickOnARun_ScheduleItemsRaiseTheirEventsWithIt()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RightClickOnARun_ScheduleAndJobItemsRaiseTheirEventsWithIt(bool running)
         {
             using (Cal c = new Cal(Y))
             {
-                AppEventArgs changing = null, deleting = null;
-                c.Sd.ScheduleChanging += (s, e) => changing = e;
-                c.Sd.ScheduleDeleting += (s, e) => deleting = e;
+                ((MemJob)c.Prod.Jobs["Sync orders"]).IsExecution = running;
+                List<string> raised = new List<string>();
                 Appointment run = c.At("Sync orders", 9.5, 2);
+                SchedulerDetails.AppEventHandler record(string name) => (s, e) => raised.Add(name + (e.App == run ? "" : " with another"));
+                c.Sd.ScheduleChanging += record("ScheduleChanging");
+                c.Sd.ScheduleDeleting += record("ScheduleDeleting");
+                c.Sd.JobChanging += record("JobChanging");
+                c.Sd.JobDeleting += record("JobDeleting");
+                c.Sd.JobStarting += record("JobStarting");
+                c.Sd.JobStopping += record("JobStopping");
                 ContextMenuStrip menu = c.RightClick(c.Center(run));
-                Click(menu, "Edit Schedule…");
-                Click(menu, "Delete Schedule");
-                Assert.Same(run, changing.App);
-                Assert.Same(run, deleting.App);
+                foreach (string item in new[] { "Edit Schedule…", "Delete Schedule", "Edit Job…", "Delete Job", "Start Job", "Stop Job" })
+                    Click(menu, item);
+                Assert.Equal("ScheduleChanging,ScheduleDeleting,JobChanging,JobDeleting," + (running ? "JobStopping" : "JobStarting"), string.Join(",", raised));
             }
         }
 
@@ -89,12 +96,12 @@ namespace Quest.JobManagement.UI.Tests
         }
 
         [Theory]
-        [InlineData(ShowMode.Day, "cell", false, "New Job…,Edit Job…,Delete Job,Start Job,Stop Job,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:True,Stop Job:True")]
-        [InlineData(ShowMode.Day, "schedule", false, "Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:True,Stop Job:False")]
-        [InlineData(ShowMode.Day, "run", false, "Edit Schedule…,Delete Schedule,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:True,Stop Job:False")]
-        [InlineData(ShowMode.Day, "run", true, "Edit Schedule…,Delete Schedule,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:False,Stop Job:True")]
-        [InlineData(ShowMode.Week, "run", false, "Edit Schedule…,Delete Schedule", "Start Job:True,Stop Job:False")]
-        [InlineData(ShowMode.Week, "cell", false, "New Job…,Edit Job…,Delete Job,Start Job,Stop Job", "Start Job:True,Stop Job:True")]
+        [InlineData(ShowMode.Day, "cell", false, "New Job…,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:True,Stop Job:True")]
+        [InlineData(ShowMode.Day, "schedule", false, "Edit Job…,Delete Job,Start Job,-Stop Job,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:True,Stop Job:False")]
+        [InlineData(ShowMode.Day, "run", false, "Edit Schedule…,Delete Schedule,Edit Job…,Delete Job,Start Job,-Stop Job,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:True,Stop Job:False")]
+        [InlineData(ShowMode.Day, "run", true, "Edit Schedule…,Delete Schedule,Edit Job…,Delete Job,-Start Job,Stop Job,Go to Today,Zoom In,-Zoom Out,-Zoom to Full Day,-Page Up,-Page Down", "Start Job:False,Stop Job:True")]
+        [InlineData(ShowMode.Week, "run", false, "Edit Schedule…,Delete Schedule,Edit Job…,Delete Job,Start Job,-Stop Job", "Start Job:True,Stop Job:False")]
+        [InlineData(ShowMode.Week, "cell", false, "New Job…", "Start Job:True,Stop Job:True")]
         public void RightClick_ShowsTheItemsThatFitWhatIsUnderThePointer(ShowMode mode, string target, bool running, string shown, string startStop)
         {
             using (Cal c = new Cal(Y))
@@ -233,14 +240,18 @@ namespace Quest.JobManagement.UI.Tests
         }
 
         [Theory]
-        [InlineData(3, 2, 3, 4, "SQL-PROD 2,SQL-PROD 3")]
-        [InlineData(3, 22, 4, 0, "SQL-PROD 22,SQL-PROD 23")]
-        [InlineData(2, 23, 3, 1, "SQL-PROD 0")]
-        [InlineData(4, 0, 2, 0, "")]
-        public void MaintenanceWindow_FillsTheHoursInsideAFrameOfItsServer(int startDay, int startHour, int endDay, int endHour, string filled)
+        [InlineData(3, 2, 3, 4, 2, "SQL-PROD 2,SQL-PROD 3")]
+        [InlineData(3, 22, 4, 0, 2, "SQL-PROD 22,SQL-PROD 23")]
+        [InlineData(2, 23, 3, 1, 2, "SQL-PROD 0")]
+        [InlineData(4, 0, 2, 0, 2, "")]
+        [InlineData(6, 22, 1, 2, 5, "SQL-PROD 22,SQL-PROD 23")]
+        [InlineData(6, 22, 1, 2, 6, "SQL-PROD 0,SQL-PROD 1,SQL-PROD 2,SQL-PROD 3,SQL-PROD 4,SQL-PROD 5,SQL-PROD 6,SQL-PROD 7,SQL-PROD 8,SQL-PROD 9,SQL-PROD 10,SQL-PROD 11,"
+            + "SQL-PROD 12,SQL-PROD 13,SQL-PROD 14,SQL-PROD 15,SQL-PROD 16,SQL-PROD 17,SQL-PROD 18,SQL-PROD 19,SQL-PROD 20,SQL-PROD 21,SQL-PROD 22,SQL-PROD 23")]
+        [InlineData(6, 22, 1, 2, 7, "SQL-PROD 0,SQL-PROD 1")]
+        public void MaintenanceWindow_FillsTheHoursInsideAFrameOfItsServer(int startDay, int startHour, int endDay, int endHour, int january2030, string filled)
         {
             Options.Instance.MaintenWindowSQL["SQL-PROD"] = new List<TimeFrame> { new TimeFrame(startDay, startHour, endDay, endHour) };
-            using (Cal c = new Cal(new DateTime(2030, 1, 2)))
+            using (Cal c = new Cal(new DateTime(2030, 1, january2030)))
             {
                 List<string> cells = new List<string>();
                 c.Sc.CustomDrawTimeCell += (s, e) =>
@@ -261,7 +272,6 @@ namespace Quest.JobManagement.UI.Tests
             Options.Instance.ShowSQLTime = show;
             using (Cal c = new Cal(Y, false))
             {
-                Options.RaiseOptionsChangedNotify(this, EventArgs.Empty);
                 c.Sd.AddAppointmentsForServer(c.Prod);
                 c.Sd.AddAppointmentsForServer(c.Test);
                 List<bool> handled = new List<bool>();

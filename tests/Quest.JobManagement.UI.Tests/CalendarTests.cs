@@ -438,7 +438,6 @@ namespace Quest.JobManagement.UI.Tests
             Options.Instance.IsShowAllDayApp = allDayOption;
             using (Cal c = new Cal(Y, false))
             {
-                Options.RaiseOptionsChangedNotify(this, EventArgs.Empty);
                 DateTime start = Y.AddHours(hour), end = start.AddHours(hours);
                 c.Prod.AddRun((MemJob)c.Prod.Jobs["Backup databases"], start, TimeSpan.FromHours(hours), true);
                 c.Sd.AddAppointmentsForServer(c.Prod);

@@ -83,6 +83,7 @@ namespace Quest.JobManagement.UI.Tests
         [InlineData("6:22-23 0:0-1", "(6,22)-(0,2)")]
         [InlineData("0:0-1 3:5-5 6:22-23", "(3,5)-(3,6) (6,22)-(0,2)")]
         [InlineData("6:22-23", "(6,22)-(6,24)")]
+        [InlineData("6:22-23 0:0-23 1:0-1", "(6,22)-(1,2)")]
         public void Selection_gives_frames_and_SetTimeFrames_marks_them(string cells, string frames)
         {
             using (FrameSelectorControl ctl = new FrameSelectorControl())
