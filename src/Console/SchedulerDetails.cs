@@ -2849,8 +2849,8 @@ namespace Quest.JobManagement.UI.Console
 
         /// <summary>
         /// Rebuilds the custom menu for each right-click. New Job shows only with nothing
-        /// selected, the other job items only with an appointment selected. Schedule items show only for a selected run, that is, one whose container has
-        /// no schedule. Navigation items show only in the Day view. The scheduler's own menu is
+        /// selected, the other job items only with an appointment selected. Schedule items show
+        /// only for a selected run, that is, one whose container has no schedule. Navigation items show only in the Day view. The scheduler's own menu is
         /// then emptied, so only popupMenuDevX123 appears.
         /// </summary>
         protected virtual void schedulerControl1_PreparePopupMenu(object sender, PreparePopupMenuEventArgs e)
