@@ -254,6 +254,10 @@ namespace Quest.JobManagement.UI.Console
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Options.OptionsChanged -= new EventHandler(Options_OptionsChanged);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -3584,14 +3588,14 @@ namespace Quest.JobManagement.UI.Console
         /// <summary>
         /// Matches dt against a weekly window: the day-of-week number (Sunday = 0) and hour must
         /// lie between the window's start and end Day and Hour, with both ends inclusive. A window
-        /// whose end day is before its start day goes over the week's end: it matches from its
-        /// start to the week's end and from the week's start to its end.
+        /// whose end is before its start goes over the week's end: it matches from its start to
+        /// the week's end and from the week's start to its end.
         /// </summary>
         private bool IsInTimeFrame(TimeFrame tf, DateTime dt)
         {
             bool afterStart = (int)dt.DayOfWeek > tf.Start.Day || ((int)dt.DayOfWeek == tf.Start.Day && dt.Hour >= tf.Start.Hour);
             bool beforeEnd = (int)dt.DayOfWeek < tf.End.Day || ((int)dt.DayOfWeek == tf.End.Day && dt.Hour <= tf.End.Hour);
-            if (tf.End.Day < tf.Start.Day ? afterStart || beforeEnd : afterStart && beforeEnd)
+            if (tf.End.Day < tf.Start.Day || (tf.End.Day == tf.Start.Day && tf.End.Hour < tf.Start.Hour) ? afterStart || beforeEnd : afterStart && beforeEnd)
                 return true;
             return false;
         }
@@ -3630,6 +3634,8 @@ namespace Quest.JobManagement.UI.Console
                     }
                 }
             }
+            brush.Dispose();
+            solidBrush.Dispose();
         }
         #endregion
 

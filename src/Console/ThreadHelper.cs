@@ -77,14 +77,14 @@ namespace Quest.JobManagement.UI.Console
                 try
                 {
                     // MethodInfo.Invoke wraps exceptions from the called method in
-                    // TargetInvocationException, which is why the inner exception is reported
-                    // below.
+                    // TargetInvocationException, so its inner exception is reported below. Any
+                    // other exception (from Complete, or an abort by Stop) is reported as it is.
                     object retVal = m_methodDelegate.Method.Invoke(m_methodDelegate.Target, m_args);
                     m_threadHelper.OnComplete(retVal);
                 }
                 catch (Exception ex)
                 {
-                    m_threadHelper.OnExceptionOccurred(ex.InnerException);
+                    m_threadHelper.OnExceptionOccurred(ex is System.Reflection.TargetInvocationException ? ex.InnerException : ex);
                 }
             }
 

@@ -22,9 +22,8 @@ namespace Quest.JobManagement.UI.Console
         }
         public override void Execute(DevExpress.XtraTreeList.Nodes.TreeListNode node)
         {
-            // Throws if the node has no value in this column, since ToString is called on it
-            // directly.
-            string str = node[m_column].ToString();
+            // A node with no value in this column reads as empty text.
+            string str = Convert.ToString(node[m_column]);
 
             // Comparison is case-sensitive and culture-sensitive. A later match in the same
             // sibling set can replace an earlier one.

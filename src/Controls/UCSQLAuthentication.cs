@@ -73,6 +73,10 @@ namespace Quest.JobManagement.UI.Controls
 			{
 				if (value == null)
 					return;
+				// Under Windows authentication the login is also kept aside, so switching to SQL
+				// Server authentication shows it.
+				if (rdbWindows.Checked)
+					m_login = value;
 				txtLoginName.Text = value;
 			}
 		}

@@ -98,7 +98,7 @@ namespace Quest.JobManagement.UI.MaintanceWindow
             {
                 // End is exclusive. A frame from day 2 hour 22 to day 3 hour 2 marks hours 22 and
                 // 23 on day 2 and hours 0 and 1 on day 3.
-                if (timeFrame.Start.Day != timeFrame.End.Day)
+                if (timeFrame.Start.Day != timeFrame.End.Day || timeFrame.End.Hour < timeFrame.Start.Hour)
                 {
                     for (int i = timeFrame.Start.Hour; i < 24; i++)
                     {
@@ -111,7 +111,7 @@ namespace Quest.JobManagement.UI.MaintanceWindow
                     }
 
                     // The days between go round the week, so a frame joined over the week's end
-                    // (end day before start day) marks Sunday after Saturday.
+                    // (end before start) marks Sunday after Saturday.
                     for (int i = (timeFrame.Start.Day + 1) % 7; i != timeFrame.End.Day; i = (i + 1) % 7)
                     {
                         for (int j = 0; j < 24; j++)
@@ -258,15 +258,15 @@ namespace Quest.JobManagement.UI.MaintanceWindow
 
         /// <summary>
         /// Returns the next run of marked hours after fr, or null when none remain. The search
-        /// resumes one hour after fr.End. An End of (6, 24) becomes hour 25, which rolls day to 7
-        /// and ends the search.
+        /// resumes at fr.End, which is unmarked or, where the hours limit cut fr, the next frame's
+        /// first hour. An End of (6, 24) rolls day to 7 and ends the search.
         /// </summary>
         private TimeFrame findNextFrame(TimeFrame fr)
         {
             TimePoint start = TimePoint.Empty;
             if (fr != null)
             {
-                start = new TimePoint(fr.End.Day, fr.End.Hour + 1);
+                start = new TimePoint(fr.End.Day, fr.End.Hour);
             }
 
             TimePoint st;

@@ -239,15 +239,18 @@ namespace Quest.JobManagement.UI.Tests
             }
         }
 
+        private const string AllDay = "SQL-PROD 0,SQL-PROD 1,SQL-PROD 2,SQL-PROD 3,SQL-PROD 4,SQL-PROD 5,SQL-PROD 6,SQL-PROD 7,SQL-PROD 8,SQL-PROD 9,SQL-PROD 10,SQL-PROD 11,"
+            + "SQL-PROD 12,SQL-PROD 13,SQL-PROD 14,SQL-PROD 15,SQL-PROD 16,SQL-PROD 17,SQL-PROD 18,SQL-PROD 19,SQL-PROD 20,SQL-PROD 21,SQL-PROD 22,SQL-PROD 23";
+
         [Theory]
         [InlineData(3, 2, 3, 4, 2, "SQL-PROD 2,SQL-PROD 3")]
         [InlineData(3, 22, 4, 0, 2, "SQL-PROD 22,SQL-PROD 23")]
         [InlineData(2, 23, 3, 1, 2, "SQL-PROD 0")]
         [InlineData(4, 0, 2, 0, 2, "")]
         [InlineData(6, 22, 1, 2, 5, "SQL-PROD 22,SQL-PROD 23")]
-        [InlineData(6, 22, 1, 2, 6, "SQL-PROD 0,SQL-PROD 1,SQL-PROD 2,SQL-PROD 3,SQL-PROD 4,SQL-PROD 5,SQL-PROD 6,SQL-PROD 7,SQL-PROD 8,SQL-PROD 9,SQL-PROD 10,SQL-PROD 11,"
-            + "SQL-PROD 12,SQL-PROD 13,SQL-PROD 14,SQL-PROD 15,SQL-PROD 16,SQL-PROD 17,SQL-PROD 18,SQL-PROD 19,SQL-PROD 20,SQL-PROD 21,SQL-PROD 22,SQL-PROD 23")]
+        [InlineData(6, 22, 1, 2, 6, AllDay)]
         [InlineData(6, 22, 1, 2, 7, "SQL-PROD 0,SQL-PROD 1")]
+        [InlineData(6, 11, 6, 10, 5, AllDay)]
         public void MaintenanceWindow_FillsTheHoursInsideAFrameOfItsServer(int startDay, int startHour, int endDay, int endHour, int january2030, string filled)
         {
             Options.Instance.MaintenWindowSQL["SQL-PROD"] = new List<TimeFrame> { new TimeFrame(startDay, startHour, endDay, endHour) };

@@ -33,7 +33,9 @@ namespace Quest.JobManagement.UI.Tests
                 int loginChanged = 0;
                 panel.LoginChanged += delegate { loginChanged++; };
 
+                panel.LoginName = "saved";
                 panel.IsWinAuthentication = false;
+                Assert.Equal("saved", panel.LoginName);
                 Assert.True(Box(panel, "txtLoginName").Enabled && Box(panel, "txtPassword").Enabled && Box(panel, "chkAlwaysPromtForLogin").Enabled);
                 Box(panel, "txtLoginName").Text = "sa";
                 Assert.True(loginChanged > 0);

@@ -4,6 +4,9 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
 using JobCalendar;
 using Quest.JobManagement.UI.Console;
 using Quest.JobManagement.UI.Console.PaneHolder;
@@ -95,7 +98,9 @@ namespace Quest.JobManagement.UI.Tests
                 ThreadHelper helper = new ThreadHelper(owner);
                 Thread worker = null;
                 bool completed = false;
+                Exception got = null;
                 helper.Complete += (s, r) => completed = true;
+                helper.ExceptionOccurred += (s, ex) => got = ex;
 
                 helper.Invoke(new Action(() => { worker = Thread.CurrentThread; Thread.Sleep(30000); }));
                 PumpUntil(() => worker != null);
@@ -103,6 +108,7 @@ namespace Quest.JobManagement.UI.Tests
                 PumpUntil(() => !worker.IsAlive);
                 Assert.False(worker.IsAlive);
                 Assert.False(completed);
+                Assert.IsType<ThreadAbortException>(got);
             }
         }
 
@@ -129,6 +135,20 @@ namespace Quest.JobManagement.UI.Tests
                 Assert.Equal(tree.GetNodeBounds(root).Bottom, tree.GetNodeBounds(child).Top);
                 Assert.Equal(height, tree.GetNodeBounds(other).Height);
                 Assert.Equal(raised, count > 0);
+            }
+        }
+
+        [Fact]
+        public void FindNodeByText_PassesOverANodeWithoutAValueInTheColumn()
+        {
+            using (TreeList tree = new TreeList())
+            {
+                TreeListColumn column = tree.Columns.Add();
+                TreeListOperationFindNodeByText find = new TreeListOperationFindNodeByText(column, "SQL-T");
+                find.Execute(tree.AppendNode(new object[] { null }, null));
+                TreeListNode test = tree.AppendNode(new object[] { "SQL-TEST" }, null);
+                find.Execute(test);
+                Assert.Same(test, find.Node);
             }
         }
 

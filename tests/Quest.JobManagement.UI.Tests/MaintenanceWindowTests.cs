@@ -84,6 +84,8 @@ namespace Quest.JobManagement.UI.Tests
         [InlineData("0:0-1 3:5-5 6:22-23", "(3,5)-(3,6) (6,22)-(0,2)")]
         [InlineData("6:22-23", "(6,22)-(6,24)")]
         [InlineData("6:22-23 0:0-23 1:0-1", "(6,22)-(1,2)")]
+        [InlineData("0:0-23 1:0-23 2:0-23 3:0-23 4:0-23 5:0-23 6:0-9 6:11-23", "(6,11)-(6,10)")]
+        [InlineData("0:0-1 6:20-22", "(0,0)-(0,2) (6,20)-(6,23)")]
         public void Selection_gives_frames_and_SetTimeFrames_marks_them(string cells, string frames)
         {
             using (FrameSelectorControl ctl = new FrameSelectorControl())
@@ -99,6 +101,17 @@ namespace Quest.JobManagement.UI.Tests
                 again.btnSelect_Click(null, EventArgs.Empty);
                 Assert.Equal(frames, Text(again.TimeFrames));
                 Assert.False(again.IsModified());
+            }
+        }
+
+        [Fact]
+        public void Hours_limit_cuts_a_longer_run_into_frames_of_that_length()
+        {
+            using (FrameSelectorControl ctl = new FrameSelectorControl())
+            {
+                ctl.SetTimeFrames(Frames("(1,2)-(1,10)"));
+                Field<DevExpress.XtraEditors.CheckEdit>(ctl, "cbHours").Checked = true;
+                Assert.Equal("(1,2)-(1,6) (1,6)-(1,10)", Text(ctl.TimeFrames));
             }
         }
 
