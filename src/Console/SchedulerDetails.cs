@@ -170,7 +170,7 @@ namespace Quest.JobManagement.UI.Console
         /// </summary>
         private ShowModeBase CreateShowMode(ShowMode mode)
         {
-            switch ((ShowMode)mode)
+            switch (mode)
             {
                 case ShowMode.Day:
                     {
@@ -611,7 +611,7 @@ namespace Quest.JobManagement.UI.Console
 
             schedulerControl1.DayView.TimeSlots.RemoveAt(4);
             schedulerControl1.WorkWeekView.TimeSlots.RemoveAt(4);
-            schedulerControl1.DayView.TimeSlots.Add(new TimeSpan(0, 1, 0), Resources.Resource.strOneMin);
+            schedulerControl1.DayView.TimeSlots.Add(m_tsMinute, Resources.Resource.strOneMin);
 
             // add labels
             schedulerStorage1.Appointments.Labels[1].Color = Color.White;
@@ -997,7 +997,7 @@ namespace Quest.JobManagement.UI.Console
         protected void refreshSchedulerControl()
         {
             // Clears the current selection so the refreshed view shows no selected cell range.
-            schedulerControl1.ActiveView.SelectedInterval.Duration = new TimeSpan(0);
+            schedulerControl1.ActiveView.SelectedInterval.Duration = m_tsZero;
             schedulerControl1.Refresh();
         }
 
@@ -1084,7 +1084,7 @@ namespace Quest.JobManagement.UI.Console
                 return schedulerControl1.DayView.TimeScale;
             }
             // Views other than Day use a whole day as the scale.
-            return new TimeSpan(1, 0, 0, 0);
+            return m_tsDay;
         }
 
         private void addAppointmentsForSchedule_NEW(ISchedule iSchedule, int resourceId)
@@ -1254,7 +1254,7 @@ namespace Quest.JobManagement.UI.Console
 
         public void ZoomFullDay()
         {
-            schedulerControl1.DayView.TimeScale = new TimeSpan(0, 60, 0);
+            schedulerControl1.DayView.TimeScale = m_tsHour;
             setStartTimeCorrectly(schedulerControl1.DayView.VisibleTime.Start, m_tsDay);
             schedulerControl1.Refresh();
             raiseCalendarEvent();
@@ -1351,8 +1351,7 @@ namespace Quest.JobManagement.UI.Console
         {
             if ((!m_bBlockSchedulerRefreshing) && (VisibleAreaChanged != null))
             {
-                EventArgs calEventArgs = new EventArgs();
-                VisibleAreaChanged(this, calEventArgs);
+                VisibleAreaChanged(this, new EventArgs());
             }
         }
 
@@ -1486,7 +1485,6 @@ namespace Quest.JobManagement.UI.Console
                 {
                     return 0d;
                 }
-                DayViewRow dvrLastTime = dvrc[dvrc.Count - 1];
                 TimeSpan tsDuration = dvrc[dvrc.Count - 1].Interval.End - dvrc[0].Interval.Start;
 
                 int iHeight = 0;
@@ -1496,7 +1494,7 @@ namespace Quest.JobManagement.UI.Console
                     iHeight += dvr.Bounds.Height;
                 }
 
-                return ((double)iHeight) / tsDuration.TotalMinutes;
+                return iHeight / tsDuration.TotalMinutes;
 
             }
             return 0d;
@@ -1618,7 +1616,7 @@ namespace Quest.JobManagement.UI.Console
                 return;
             }
             // The marker's right edge touches the start point and it is centred vertically on it.
-            Point arrowPoint = new Point(startPoint.X - imageList1.Images[0].Width, startPoint.Y - (int)imageList1.Images[0].Height / 2);
+            Point arrowPoint = new Point(startPoint.X - imageList1.Images[0].Width, startPoint.Y - imageList1.Images[0].Height / 2);
             g.DrawImage(imageList1.Images[0], arrowPoint);
         }
 
@@ -1756,8 +1754,7 @@ namespace Quest.JobManagement.UI.Console
         private DateTime getDateTimeForServiceApp(DateTime dtHere)
         {
             int differenceInTime;
-            TimeSpan originalDifference = dtHere.TimeOfDay;
-            differenceInTime = (originalDifference.Hours * 60 + dtHere.TimeOfDay.Minutes)
+            differenceInTime = (dtHere.TimeOfDay.Hours * 60 + dtHere.TimeOfDay.Minutes)
                 % (schedulerControl1.DayView.TimeScale.Hours * 60 + schedulerControl1.DayView.TimeScale.Minutes);
             return dtHere.AddMinutes(-differenceInTime).AddSeconds(-dtHere.Second);
         }
@@ -2489,7 +2486,7 @@ namespace Quest.JobManagement.UI.Console
             int iWeek = GetIntegerWeekNumber(iSchedule.FrequencyRelativeInterval);
             if (iWeek == 5) //last in the Month
             {
-                dtNth = dtFromDate.AddDays((int)(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day));
+                dtNth = dtFromDate.AddDays(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day);
                 while (dtNth.DayOfWeek != dowDayOfWeek)
                 {
                     dtNth = dtNth.AddDays(-1);
@@ -2498,7 +2495,7 @@ namespace Quest.JobManagement.UI.Console
             }
 
             // Step back to the 1st of the month, keeping the time of day.
-            dtNth = dtFromDate.AddDays(-(int)dtFromDate.Day + 1);
+            dtNth = dtFromDate.AddDays(-dtFromDate.Day + 1);
             while (dtNth.DayOfWeek != dowDayOfWeek)
             {
                 dtNth = dtNth.AddDays(1);
@@ -2518,10 +2515,10 @@ namespace Quest.JobManagement.UI.Console
         {
             if (GetIntegerWeekNumber(iSchedule.FrequencyRelativeInterval) == 5)
             {
-                return dtFromDate.AddDays((int)(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day));
+                return dtFromDate.AddDays(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day);
             }
 
-            return dtFromDate.AddDays(-(int)dtFromDate.Day + GetIntegerWeekNumber(iSchedule.FrequencyRelativeInterval));
+            return dtFromDate.AddDays(-dtFromDate.Day + GetIntegerWeekNumber(iSchedule.FrequencyRelativeInterval));
         }
 
         /// <summary>
@@ -2533,7 +2530,7 @@ namespace Quest.JobManagement.UI.Console
             DateTime dtNth;
             if (GetIntegerWeekNumber(iSchedule.FrequencyRelativeInterval) == 5)
             {
-                dtNth = dtFromDate.AddDays((int)(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day));
+                dtNth = dtFromDate.AddDays(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day);
                 while (dtNth.DayOfWeek == DayOfWeek.Sunday || dtNth.DayOfWeek == DayOfWeek.Saturday)
                 {
                     dtNth = dtNth.AddDays(-1);
@@ -2541,7 +2538,7 @@ namespace Quest.JobManagement.UI.Console
             }
             else
             {
-                dtNth = dtFromDate.AddDays(-(int)dtFromDate.Day + 1);
+                dtNth = dtFromDate.AddDays(-dtFromDate.Day + 1);
                 int iCurrent = 0;
                 if (dtNth.DayOfWeek != DayOfWeek.Sunday && dtNth.DayOfWeek != DayOfWeek.Saturday)
                 {
@@ -2569,7 +2566,7 @@ namespace Quest.JobManagement.UI.Console
 
             if (GetIntegerWeekNumber(iSchedule.FrequencyRelativeInterval) == 5)
             {
-                dtNth = dtFromDate.AddDays((int)(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day));
+                dtNth = dtFromDate.AddDays(DateTime.DaysInMonth(dtFromDate.Year, dtFromDate.Month) - dtFromDate.Day);
                 while (dtNth.DayOfWeek != DayOfWeek.Sunday && dtNth.DayOfWeek != DayOfWeek.Saturday)
                 {
                     dtNth = dtNth.AddDays(-1);
@@ -2577,7 +2574,7 @@ namespace Quest.JobManagement.UI.Console
             }
             else
             {
-                dtNth = dtFromDate.AddDays(-(int)dtFromDate.Day + 1);
+                dtNth = dtFromDate.AddDays(-dtFromDate.Day + 1);
                 int iCurrent = 0;
                 if (dtNth.DayOfWeek == DayOfWeek.Sunday || dtNth.DayOfWeek == DayOfWeek.Saturday)
                 {
@@ -2612,7 +2609,7 @@ namespace Quest.JobManagement.UI.Console
             {
                 // Go to the 1st first, so adding months cannot clamp onto a shorter month's last
                 // day.
-                dtReturn = dtReturn.AddDays(-(int)dtReturn.Day + 1);
+                dtReturn = dtReturn.AddDays(-dtReturn.Day + 1);
                 while (DateTime.DaysInMonth(dtReturn.Year, dtReturn.Month) < iSchedule.FrequencyInterval)
                 {
                     dtReturn = getNextMonthForMontlyRelative(dtReturn, iSchedule);
@@ -3217,8 +3214,7 @@ namespace Quest.JobManagement.UI.Console
             DateTime dt = schedule.ActiveStartDateTime;
             DateTime dt1 = new DateTime(dt.Year, schedule.ActiveStartDateTime.Month,
                 schedule.ActiveStartDateTime.Day, draggedAppointment.Start.Hour, draggedAppointment.Start.Minute, draggedAppointment.Start.Second);
-            TimeSpan ts = new TimeSpan(dt1.Ticks - schedule.ActiveStartDateTime.Ticks);
-            return ts;
+            return new TimeSpan(dt1.Ticks - schedule.ActiveStartDateTime.Ticks);
         }
 
 

@@ -14,7 +14,7 @@ using Res = Quest.JobManagement.UI.Resources.Resource;
 
 namespace Quest.JobManagement.UI.Tests
 {
-    /// <summary>Issue 4: what a user does with the mouse on the calendar.</summary>
+    /// <summary>What a user does with the mouse on the calendar.</summary>
     public class CalendarMouseTests : UiTest
     {
         private static readonly DateTime Y = Cal.Y;

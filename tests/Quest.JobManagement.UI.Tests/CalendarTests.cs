@@ -113,7 +113,7 @@ namespace Quest.JobManagement.UI.Tests
         }
     }
 
-    /// <summary>Issue 3: the job calendar loads, clears, switches views and navigates.</summary>
+    /// <summary>The job calendar loads, clears, switches views and navigates.</summary>
     public class CalendarTests : UiTest
     {
         private static readonly DateTime Y = Cal.Y;
