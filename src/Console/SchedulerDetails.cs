@@ -2770,11 +2770,11 @@ namespace Quest.JobManagement.UI.Console
             {
                 AppEventArgs args = new AppEventArgs();
                 BarItem item = e.Item;
-                CreateJobContainer m_createJobContainer = item.Tag as CreateJobContainer;
-                if (m_createJobContainer != null)
+                CreateJobContainer createJobContainer = item.Tag as CreateJobContainer;
+                if (createJobContainer != null)
                 {
-                    args.ServerName = m_serversStorage[m_createJobContainer.Resouce].Server.Name;
-                    args.App = m_createJobContainer.Appointment;
+                    args.ServerName = m_serversStorage[createJobContainer.Resouce].Server.Name;
+                    args.App = createJobContainer.Appointment;
                 }
                 else
                 {
@@ -2906,13 +2906,13 @@ namespace Quest.JobManagement.UI.Console
             toolStripSeparator3.Visibility = schedulerControl1.ActiveViewType == SchedulerViewType.Day ? DevExpress.XtraBars.BarItemVisibility.Always : DevExpress.XtraBars.BarItemVisibility.Never;
             toolStripSeparator4.Visibility = schedulerControl1.ActiveViewType == SchedulerViewType.Day ? DevExpress.XtraBars.BarItemVisibility.Always : DevExpress.XtraBars.BarItemVisibility.Never;
 
-            CreateJobContainer m_createJobContainer = createNewJobToolStripMenuItem.Tag as CreateJobContainer;
-            if (m_createJobContainer != null)
+            CreateJobContainer createJobContainer = createNewJobToolStripMenuItem.Tag as CreateJobContainer;
+            if (createJobContainer != null)
             {
-                ServerStorage ss = m_serversStorage[m_createJobContainer.Resouce];
+                ServerStorage ss = m_serversStorage[createJobContainer.Resouce];
 
                 // New job needs both a clicked time interval and a known server under the pointer.
-                createNewJobToolStripMenuItem.Enabled = (m_createJobContainer.Appointment != null && ss != null && ss.Server != null);
+                createNewJobToolStripMenuItem.Enabled = (createJobContainer.Appointment != null && ss != null && ss.Server != null);
             }
             else
             {
@@ -3212,9 +3212,9 @@ namespace Quest.JobManagement.UI.Console
                 return TimeSpan.Zero;
             }
             DateTime dt = schedule.ActiveStartDateTime;
-            DateTime dt1 = new DateTime(dt.Year, schedule.ActiveStartDateTime.Month,
+            DateTime dtDropped = new DateTime(dt.Year, schedule.ActiveStartDateTime.Month,
                 schedule.ActiveStartDateTime.Day, draggedAppointment.Start.Hour, draggedAppointment.Start.Minute, draggedAppointment.Start.Second);
-            return new TimeSpan(dt1.Ticks - schedule.ActiveStartDateTime.Ticks);
+            return new TimeSpan(dtDropped.Ticks - schedule.ActiveStartDateTime.Ticks);
         }
 
 
